@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public partial class FireballButtonShuriken
+{
+    public float speed;
+    public ParticleSystem fireball;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BlobEyes : MonoBehaviour
+{
+    public Vector2 lookdirection;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BubbleSystem : MonoBehaviour
+{
+    public void PopBubble()
+    {
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ExplodeSystem : MonoBehaviour
+{
+    public void ExplodeTouch()
+    {
+        Destroy(gameObject);
+    }
+}

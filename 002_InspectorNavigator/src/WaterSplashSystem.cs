@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WaterSplashSystem : MonoBehaviour
+{
+    public float timealive;
+}
