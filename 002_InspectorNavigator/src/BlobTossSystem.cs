@@ -316,13 +316,13 @@ public class BlobTossSystem : MonoBehaviour
     public void On_SimpleTap(Gesture gesture)
     {
         swipetriggered = false;
+        isSimpleTapped = true;
         if (isPropHatActive || isSwimming)
         {
             return;
         }
         Debug.Log("Touched   tapped  Rope Activating");
         isRopeUsed = false;
-        isSimpleTapped = true;
         isTouchingJelly = false;
 
         if (gesture.pickedObject != null)
@@ -425,6 +425,7 @@ public class BlobTossSystem : MonoBehaviour
 
     public void On_TouchStart2Fingers(Gesture gesture)
     {
+        time_since_pinch = 0;
     }
 
     public void On_TouchUp2Fingers(Gesture gesture)
@@ -433,6 +434,7 @@ public class BlobTossSystem : MonoBehaviour
 
     public void On_TouchDown2Fingers(Gesture gesture)
     {
+        time_since_pinch = 0;
     }
 
     /// <summary>
@@ -981,6 +983,7 @@ public class BlobTossSystem : MonoBehaviour
         current_velocity_y = body.ReferencePoints[1].Body2D.velocity.y;
         centralvelocity = body.CentralPoint.Body2D.velocity;
         lastcollisiontime += Time.deltaTime;
+        time_since_pinch += Time.deltaTime;
     }
 
     public void spawnCluster(Vector3 pos)
