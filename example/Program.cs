@@ -48,7 +48,7 @@ public static class Host
 				Input.SetAxis(a[1], Number(a[2]));
 				return;
 			case "click":
-				Find(a[1]).SendMessage("OnMouseDown");
+				Find(string.Join(" ", a.Skip(1))).SendMessage("OnMouseDown");
 				return;
 			case "trigger":
 			case "untrigger":
@@ -63,7 +63,7 @@ public static class Host
 				Find(a[1]).SendMessage(a[2], a.Length > 3 ? Find(a[3]).transform.position : null);
 				return;
 			case "show":
-				Show(Find(a[1]));
+				Show(Find(string.Join(" ", a.Skip(1))));
 				return;
 		}
 		throw new ArgumentException("unknown command " + a[0]);
