@@ -9,7 +9,7 @@ public class UltraSmoothFollow : MonoBehaviour
 {
     public Transform target;
     public bool isSpeedUpSmoothing;
-    public float smoothing = 3f;
+    float smoothing = 3f;
 
     void LateUpdate()
     {
