@@ -111,7 +111,7 @@ public class GameTests
 	public void ScoreTextKeepsSevenDigitsAndPopupNameCarriesTheSign()
 	{
 		GameSystem gs = Get<GameSystem>("GameSystem");
-		(int points, string text, string popup)[] steps = { (9, "0000009", "+9"), (33, "0000042", "+33"), (1458, "0001500", "+1458"), (-500, "0001000", "-500"), (0, "0001000", "+0") };
+		(int points, string text, string popup)[] steps = { (9, "0000009", "+9"), (33, "0000042", "+33"), (1458, "0001500", "+1458"), (-500, "0001000", "-500"), (0, "0001000", "+0"), (9000, "0010000", "+9000") };
 		foreach (var step in steps)
 		{
 			gs.IncreaseScore(step.points, Vector3.zero);
@@ -215,6 +215,7 @@ public class GameTests
 		Assert.Equal("404", StageTime);
 		Host.Run("wait 1.7");
 		Assert.False(item.activeSelf);
+		Assert.Equal(0.5f, item.GetComponent<CircleCollider2D>().radius);
 	}
 
 	[Fact]
@@ -223,7 +224,7 @@ public class GameTests
 		Host.Run("trigger JellyBall basketball-hoopinnerscore",
 			"trigger JellyBall basketball-hoopinner", "trigger JellyBall Wall", "trigger JellyBall basketball-hoopinnerscore");
 		Assert.Equal("", Score);
-		Host.Run("trigger JellyBall basketball-hoopinner", "trigger JellyBall basketball-hoopinnerscore");
+		Host.Run("trigger JellyBall basketball-hoopinner", "trigger JellyBall basketball-hoopinnerscore", "trigger JellyBall basketball-hoopinnerscore");
 		Assert.Equal("0000001", Score);
 	}
 
@@ -249,7 +250,11 @@ public class GameTests
 	[Fact]
 	public void J13_TapOnRockThrowsRopeThenPulls()
 	{
+		var errors = new System.IO.StringWriter();
+		Console.SetError(errors);
 		Host.Run("wait 0.5");
+		Console.SetError(new System.IO.StreamWriter(Console.OpenStandardError()) { AutoFlush = true });
+		Assert.Equal("", errors.ToString());
 		Tap(550, 390);
 		Assert.Null(Player.djoint);
 		Host.Run("wait 0.7");
@@ -258,6 +263,14 @@ public class GameTests
 		Assert.Equal(Math.Sqrt(34) * (1 - 3 * 0.04), joint.distance, 3);
 		Assert.Same(Point(0), joint.connectedBody);
 		Assert.True(joint.GetComponent<LineRenderer>().enabled);
+
+		Host.Run("wait 1.5");
+		Vector3 screwHead = Camera.main.WorldToScreenPoint(new Vector3(-5, 3, 0));
+		Tap((int)screwHead.x, (int)screwHead.y);
+		Host.Run("wait 0.7");
+		Assert.Same(Point(0), Player.djoint.connectedBody);
+		Assert.Null(joint.connectedBody);
+		Assert.False(joint.GetComponent<LineRenderer>().enabled);
 	}
 
 	[Fact]

@@ -12,7 +12,11 @@ public partial class CameraFollowing : MonoBehaviour
 		this.rotationDamping = 3f;
 	}
 
-	public virtual void Start() => oldRotation = target.rotation;
+	public virtual void Start()
+	{
+		if (this.target)
+			this.oldRotation = this.target.rotation;
+	}
 
 	public virtual void LateUpdate()
 	{

@@ -352,7 +352,7 @@ public class BlobTossSystem : MonoBehaviour
     {
         if ((bool)ultrasmoothfollow)
         {
-            ultrasmoothfollow.target = transform;
+            ultrasmoothfollow.target = target;
         }
     }
 
@@ -844,7 +844,7 @@ public class BlobTossSystem : MonoBehaviour
         if ((bool)lineRenderer)
         {
             Vector3 origin = ropeorigin.position + new Vector3(0, 0, 0);
-            Vector3 position = djoint.transform.position - new Vector3(0, 0, -1);
+            Vector3 position = (djoint != null ? djoint.transform.position : origin) - new Vector3(0, 0, -1);
 
             lineRenderer.SetPosition(0, origin);
         }
@@ -913,6 +913,13 @@ public class BlobTossSystem : MonoBehaviour
     {
         Debug.Log("ThrowRope  Rope Starting ");
 
+        // A rope still attached lets go before the new one is thrown.
+        if (djoint != null)
+        {
+            djoint.connectedBody = null;
+            activeropeline.enabled = false;
+            lastjointball.SetActive(false);
+        }
         lastjointball = CFX_SpawnSystem.GetNextObject(jellyropeball);
         lastjointball.transform.position = lasttouchedPosition;
 
@@ -1076,9 +1083,9 @@ public class BlobTossSystem : MonoBehaviour
         body.m_Mass = .5f;
         body.m_AngularDrag = .01f;
         body.m_Mass = .4f;
-        body.InitMass();
         body.m_AngularDrag = 0;
         body.m_Drag = 0;
+        body.InitMass();
         body.WakeUp();
         Debug.Log("About to Fly " + body.m_GravityScale);
     }

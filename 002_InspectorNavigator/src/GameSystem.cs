@@ -85,9 +85,10 @@ public class GameSystem : MonoBehaviour
             scorepadcount = 0;
         }
 
-        // The checks run widest to narrowest so the narrowest match overwrites the text, giving
-        // seven digits: 42 becomes "0000042", 1500 becomes "0001500".
+        // Seven digits: 42 becomes "0000042", 1500 becomes "0001500", 10000 becomes "0010000". The
+        // checks below run widest to narrowest and give the same text.
         scoreboardCount += freshpoints;
+        _scoreboard.text = scoreboardCount.ToString("0000000");
         if (scoreboardCount <= 9999){
             _scoreboard.text = "000" + scoreboardCount;
         }

@@ -9,6 +9,7 @@ public class JellyBallSystem : MonoBehaviour {
   public GameObject scorefx = null;
   private bool basketballnet1 = false;
   private bool basketballnet2 = false;
+  private float radius;
 
   public float powerlevel = 10.0f;
   void OnEnable() {
@@ -17,11 +18,15 @@ public class JellyBallSystem : MonoBehaviour {
     if( isItem ) StartCoroutine(LayerChanger("items"));
     else         gameObject.layer = LayerMask.NameToLayer("playerpower");
   }
+  void Awake() {
+    radius = GetComponent<CircleCollider2D>().radius;
+  }
   void Start() {
   }
   void OnDisable(){
     // A disabled ball always returns to "items", so it starts on that layer when enabled again.
     gameObject.layer = LayerMask.NameToLayer("items");
+    GetComponent<CircleCollider2D>().radius = radius;
   }
 
   IEnumerator LayerChanger(string layername) {
@@ -53,6 +58,7 @@ public class JellyBallSystem : MonoBehaviour {
       // Scores only when the inner trigger was entered first, meaning the ball passed through from
       // above.
       if(basketballnet1==true ){
+        basketballnet1 = false;
         basketballnet2 = true;
         ScoreBasketBall();
       }
