@@ -350,7 +350,7 @@ public class BlobTossSystem : MonoBehaviour
 
     public void CameraFollow(Transform target)
     {
-        if ((bool)ultrasmoothfollow)
+        if (ultrasmoothfollow)
         {
             ultrasmoothfollow.target = target;
         }
@@ -624,7 +624,7 @@ public class BlobTossSystem : MonoBehaviour
             pos3d = new Vector3(pos3d.x, pos3d.y, 0);
             // The aim uses the screen drag from the touch start, scaled by 10. The eyes turn to
             // face the shot.
-            jellyshootdirection = (Vector2)(gesture.position - start) * 10;
+            jellyshootdirection = (gesture.position - start) * 10;
             blobeyes.lookdirection = jellyshootdirection;
 
             ShootJelly();
@@ -638,7 +638,7 @@ public class BlobTossSystem : MonoBehaviour
     public void On_TouchStart(Gesture gesture)
     {
         Debug.Log("BlobTossSystem On_TouchStart " + gesture.position);
-        start = (Vector2)gesture.startPosition;
+        start = gesture.startPosition;
         starttime = Time.time;
         swipetriggered = false;
 
@@ -663,7 +663,7 @@ public class BlobTossSystem : MonoBehaviour
 
     public void PullUpRope()
     {
-        if ((bool)djoint)
+        if (djoint)
         {
             djoint.distance -= .01f;
         }
@@ -675,7 +675,7 @@ public class BlobTossSystem : MonoBehaviour
     public void PullDownRope()
     {
 
-        if ((bool)djoint)
+        if (djoint)
         {
             djoint.distance += .01f;
             if (djoint.distance >= 100)
@@ -801,7 +801,7 @@ public class BlobTossSystem : MonoBehaviour
         Singleton<Manager>._playercontroller = this;
 
         // This mask covers every layer except "player".
-        mask = ~((int)1 << LayerMask.NameToLayer("player"));
+        mask = ~(1 << LayerMask.NameToLayer("player"));
 
         gravityNorm = 5;
         ropeorigin = GameObject.Find("RopeOrigin").transform;
@@ -841,7 +841,7 @@ public class BlobTossSystem : MonoBehaviour
             Singleton<Manager>._playercontroller.shootangle.SetPosition(0, transform.position + shootoffset + new Vector3(0, 0, 1.8f));
         }
 
-        if ((bool)lineRenderer)
+        if (lineRenderer)
         {
             Vector3 origin = ropeorigin.position + new Vector3(0, 0, 0);
             Vector3 position = (djoint != null ? djoint.transform.position : origin) - new Vector3(0, 0, -1);
@@ -945,7 +945,7 @@ public class BlobTossSystem : MonoBehaviour
 
         djoint = lastjointInstance.GetComponent<DistanceJoint2D>();
 
-        if ((bool)lastjointInstance && (bool)body)
+        if (lastjointInstance && body)
         {
             newdist = Vector2.Distance(lastjointInstance.transform.position, body.ReferencePoints[0].Body2D.position);
         }
@@ -964,7 +964,7 @@ public class BlobTossSystem : MonoBehaviour
 
         isUsingRope = true;
 
-        if ((bool)cg)
+        if (cg)
         {
             cg.interactable = true;
         }

@@ -4,7 +4,7 @@ using UnityEngine;
 [Serializable]
 public partial class FireballButtonShuriken : MonoBehaviour
 {
-    public FireballButtonShuriken() => this.speed = (float) 200;
+    public FireballButtonShuriken() => this.speed = 200f;
 
     public virtual void OnMouseDown() {
         // Integer overloads exclude the maximum, so x is a whole number from -4 to 3 and z from 3

@@ -39,7 +39,7 @@ public class JellyBallSystem : MonoBehaviour {
   }
 
   private void ScoreBasketBall() {
-    GameObject effect = (GameObject)CFX_SpawnSystem.GetNextObject(scorefx, true);
+    GameObject effect = CFX_SpawnSystem.GetNextObject(scorefx, true);
     effect.transform.position = transform.position;
     CircleCollider2D ccollider =  GetComponent<CircleCollider2D>();
     ccollider.radius = 1.2f;

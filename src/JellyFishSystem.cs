@@ -43,7 +43,7 @@ public class JellyFishSystem : MonoBehaviour
             var angle = Vector3.Dot(transform.forward, dir);
             // dir is not normalized, so the pull grows with distance. At 4 units away the impulse
             // is 4 × 0.5 × deltaTime.
-            rigid.AddForce((Vector2)dir * moveSpeed * Time.deltaTime, ForceMode2D.Impulse);
+            rigid.AddForce(dir * moveSpeed * Time.deltaTime, ForceMode2D.Impulse);
         }
     }
 
@@ -70,7 +70,7 @@ public class JellyFishSystem : MonoBehaviour
     {
         if (col.transform.name == "JellyBall")
         {
-            GameObject effect = (GameObject)CFX_SpawnSystem.GetNextObject(Singleton<Manager>._playercontroller.coinsparkle, true);
+            GameObject effect = CFX_SpawnSystem.GetNextObject(Singleton<Manager>._playercontroller.coinsparkle, true);
             effect.transform.position = transform.position;
             Singleton<Manager>.gs.IncreaseScore(25, transform.position);
             this.gameObject.SetActive(false);
