@@ -409,8 +409,8 @@ public class BlobTossSystem : MonoBehaviour
             // rings are placed there.
             lasttouchedPosition = gesture.GetTouchToWorldPoint(100f);
 
-            GameObject splash = CFX_SpawnSystem.GetNextObject(touchrings);
-            splash.transform.position = lasttouchedPosition;
+            GameObject rings = CFX_SpawnSystem.GetNextObject(touchrings);
+            rings.transform.position = lasttouchedPosition;
 
 
             StartCoroutine(ThrowRope());
@@ -497,9 +497,9 @@ public class BlobTossSystem : MonoBehaviour
                 // returns to the pool.
                 case "JellyBall":
                     uijellypower.value += gesture.pickedObject.gameObject.GetComponent<JellyBallSystem>().powerlevel;
-                    GameObject sparkspow = CFX_SpawnSystem.GetNextObject(go);
+                    GameObject effect = CFX_SpawnSystem.GetNextObject(go);
                     gesture.pickedObject.gameObject.SetActive(false);
-                    sparkspow.transform.position = gesture.pickedObject.gameObject.transform.position;
+                    effect.transform.position = gesture.pickedObject.gameObject.transform.position;
                     break;
             }
         }
@@ -776,9 +776,9 @@ public class BlobTossSystem : MonoBehaviour
             {
                 case "JellyBall":
                     uijellypower.value += gesture.pickedObject.gameObject.GetComponent<JellyBallSystem>().powerlevel;
-                    GameObject sparkspow = CFX_SpawnSystem.GetNextObject(go);
+                    GameObject effect = CFX_SpawnSystem.GetNextObject(go);
                     gesture.pickedObject.gameObject.SetActive(false);
-                    sparkspow.transform.position = gesture.pickedObject.gameObject.transform.position;
+                    effect.transform.position = gesture.pickedObject.gameObject.transform.position;
                     break;
             }
 
@@ -997,8 +997,8 @@ public class BlobTossSystem : MonoBehaviour
     {
         for (int j = 0; j < 1; j++)
         {
-            GameObject splash = CFX_SpawnSystem.GetNextObject(go);
-            splash.transform.position = new Vector3(pos.x, pos.y, 0);
+            GameObject effect = CFX_SpawnSystem.GetNextObject(go);
+            effect.transform.position = new Vector3(pos.x, pos.y, 0);
         }
     }
 
@@ -1049,9 +1049,9 @@ public class BlobTossSystem : MonoBehaviour
     /// </summary>
     public IEnumerator DeActivatePropellerHat()
     {
-        GameObject sparkspow = CFX_SpawnSystem.GetNextObject(smokepuff);
-        sparkspow.transform.position = (Vector3)body.ReferencePoints[0].Body2D.position - new Vector3(.5f, -1f, 0);
-        sparkspow.transform.name = "SmokePuff";
+        GameObject smoke = CFX_SpawnSystem.GetNextObject(smokepuff);
+        smoke.transform.position = (Vector3)body.ReferencePoints[0].Body2D.position - new Vector3(.5f, -1f, 0);
+        smoke.transform.name = "SmokePuff";
 
         yield return new WaitForSeconds(.5f);
 
@@ -1071,9 +1071,9 @@ public class BlobTossSystem : MonoBehaviour
         prophat.SetActive(true);
         body.m_Drag = FlyingDrag;
 
-        GameObject sparkspow = CFX_SpawnSystem.GetNextObject(electricSparks);
-        sparkspow.transform.position = (Vector3)body.ReferencePoints[0].Body2D.position - new Vector3(.5f, -1f, 0);
-        sparkspow.transform.name = "ElectricSparks";
+        GameObject sparks = CFX_SpawnSystem.GetNextObject(electricSparks);
+        sparks.transform.position = (Vector3)body.ReferencePoints[0].Body2D.position - new Vector3(.5f, -1f, 0);
+        sparks.transform.name = "ElectricSparks";
 
         yield return new WaitForSeconds(.5f);
 
@@ -1098,9 +1098,9 @@ public class BlobTossSystem : MonoBehaviour
         if (collision.Collision2D.gameObject.name == "JellyBall")
         {
             uijellypower.value += collision.Collision2D.gameObject.GetComponent<JellyBallSystem>().powerlevel;
-            GameObject sparkspow = CFX_SpawnSystem.GetNextObject(go);
+            GameObject effect = CFX_SpawnSystem.GetNextObject(go);
             collision.Collision2D.gameObject.SetActive(false);
-            sparkspow.transform.position = collision.Collision2D.gameObject.transform.position;
+            effect.transform.position = collision.Collision2D.gameObject.transform.position;
             
             return;
         }
@@ -1125,9 +1125,9 @@ public class BlobTossSystem : MonoBehaviour
 
                 if (lastcollisiontime > 0.5f)
                 {
-                    GameObject fireballlat = CFX_SpawnSystem.GetNextObject(jellyball);
-                    fireballlat.transform.position = collision.Collision2D.contacts[0].point;
-                    fireballlat.name = "JellyBall";
+                    GameObject droppedball = CFX_SpawnSystem.GetNextObject(jellyball);
+                    droppedball.transform.position = collision.Collision2D.contacts[0].point;
+                    droppedball.name = "JellyBall";
                     uijellypower.value--;
                 }
                 lastcollisiontime = 0;
@@ -1222,17 +1222,17 @@ public class BlobTossSystem : MonoBehaviour
         switch (pickedObject.gameObject.name)
         {
             case "Crate_01":
-                GameObject sparkspow = CFX_SpawnSystem.GetNextObject(smokepuff);
-                sparkspow.transform.position = pickedObject.gameObject.transform.position;
+                GameObject smoke = CFX_SpawnSystem.GetNextObject(smokepuff);
+                smoke.transform.position = pickedObject.gameObject.transform.position;
                 ExplodeSystem es = pickedObject.gameObject.GetComponent<ExplodeSystem>();
-                spawnCluster(sparkspow.transform.position);
+                spawnCluster(smoke.transform.position);
                 es.ExplodeTouch();
                 return true;
             case "JellyBall":
                 uijellypower.value += pickedObject.gameObject.GetComponent<JellyBallSystem>().powerlevel;
-                GameObject sparkspow2 = CFX_SpawnSystem.GetNextObject(this.sparkspow);
+                GameObject effect = CFX_SpawnSystem.GetNextObject(this.sparkspow);
                 pickedObject.gameObject.SetActive(false);
-                sparkspow2.transform.position = pickedObject.gameObject.transform.position;
+                effect.transform.position = pickedObject.gameObject.transform.position;
                 return true;
             case "PinkBlobMed-inner":
                 DetatchRope();
