@@ -1169,7 +1169,7 @@ public class BlobTossSystem : MonoBehaviour
     public void DeActivateSwimming()
     {
         isSwimming = false;
-        body.m_Drag = .1f;
+        body.m_Drag = normalDrag;
         body.m_AngularDrag = .05f;
 
         body.m_GravityScale = gravityNorm;
